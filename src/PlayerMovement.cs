@@ -23,8 +23,6 @@ public class PlayerMovement : MonoBehaviour
     {
         characterController = GetComponent<CharacterController>();
         animator = GetComponent<Animator>();
-        // Overwrites any joystick assigned in the inspector with one taken from this object.
-        joystick = GetComponent<Joystick>();
     }
 
     void Update()
@@ -63,9 +61,7 @@ public class PlayerMovement : MonoBehaviour
     {
         if (!characterController.isGrounded) // Si el personaje no está en el suelo
         {
-            // Adds positive gravedad, so with the default 20 vertical speed increases upward while
-            // airborne.
-            velocidadY += gravedad * Time.deltaTime; // Aumentar la velocidad vertical con la gravedad
+            velocidadY -= gravedad * Time.deltaTime; // Aumentar la velocidad de caída con la gravedad
             characterController.Move(new Vector3(0, velocidadY, 0) * Time.deltaTime); // Aplicar la gravedad
         }
         else // Si el personaje está en el suelo
