@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -83,4 +84,111 @@ static class Level
         health.healthText = Text();
         return health;
     }
+
+    /// <summary>The player as the level holds it: move stick, footstep particles, health, levels.</summary>
+    public static PlayerController Player(Vector3 position = default)
+    {
+        FixedJoystick stick = Stick<FixedJoystick>();
+        Add<ParticleSystem>("pasos");
+        GameObject player = Obj("Player", "Player", position);
+        player.AddComponent<Animator>();
+        Health(player);
+        Levels(player);
+        var controller = player.AddComponent<PlayerController>();
+        Engine.Set(controller, "_joystick", stick);
+        Engine.Set(controller, "_baseMoveSpeed", 5f);
+        return controller;
+    }
+
+    /// <summary>Ventajas and the damage perk button.</summary>
+    public static ComprarDaño Shop()
+    {
+        Ventajas ventajas = Add<Ventajas>("Ventajas");
+        var shop = Add<Button>("ComprarDaño").gameObject.AddComponent<ComprarDaño>();
+        shop.puntosInvertidosTexto = Text();
+        shop.ventajas = ventajas;
+        return shop;
+    }
+
+    public static GameObject BulletPrefab()
+    {
+        GameObject bullet = Obj("Bala", "bulletPlayer");
+        bullet.AddComponent<BoxCollider>();
+        bullet.AddComponent<Rigidbody>();
+        bullet.AddComponent<MeshRenderer>();
+        bullet.AddComponent<Bullet>().particlesSystem = bullet.AddComponent<ParticleSystem>();
+        return Engine.MakePrefab(bullet);
+    }
+
+    /// <summary>A gun held by the player, its muzzle 1 ahead.</summary>
+    public static Shoot Gun(Transform player, ComprarDaño shop, int balas = 1, bool escopeta = false)
+    {
+        GameObject gun = Obj("Arma", position: player.position, parent: player);
+        var shoot = gun.AddComponent<Shoot>();
+        shoot.spawnPoint = Obj("Cañon", position: player.position + player.forward, parent: gun.transform).transform;
+        shoot.bullet = BulletPrefab();
+        shoot.shootingEffectPrefab = Engine.MakePrefab(Obj("Fogonazo"));
+        shoot.lineObject = Obj("Linea", parent: gun.transform);
+        shoot.lineObject.AddComponent<MeshRenderer>().enabled = false;
+        shoot.image1 = Bar().gameObject;
+        shoot.image2 = Bar().gameObject;
+        shoot.numBalas = balas;
+        shoot.IsShotgun = escopeta;
+        shoot.comprarDañoScript = shop;
+        shoot.ventajas = shop.ventajas;
+        return shoot;
+    }
+
+    public static JoystickAtaque AttackStick(Transform player, params Shoot[] guns)
+    {
+        var stick = Stick<JoystickAtaque>();
+        stick.player = player;
+        Engine.Set(stick, "shootScripts", new List<Shoot>(guns));
+        return stick;
+    }
+
+    public static GameObject CoinPrefab()
+    {
+        GameObject coin = Obj("Moneda", "Money");
+        coin.AddComponent<SphereCollider>();
+        coin.AddComponent<MeshRenderer>();
+        coin.AddComponent<Rigidbody>();
+        coin.AddComponent<MoneyAttraction>();
+        return Engine.MakePrefab(coin);
+    }
+
+    /// <summary>Damage numbers: a text prefab shown at the enemy.</summary>
+    public static ShowDamage Numbers(Transform at)
+    {
+        var numbers = at.gameObject.AddComponent<ShowDamage>();
+        numbers.damageTextPrefab = Prefab<TextMeshProUGUI>("Daño");
+        numbers.damageTextContainer = at;
+        numbers.damageTextSpawnPoint = at;
+        return numbers;
+    }
+
+    /// <summary>A zombie with its attack sphere, coin and grenade drops and damage numbers.</summary>
+    public static Enemigo Zombie(Transform player, Vector3 position)
+    {
+        GameObject zombie = Obj("Zombie", "Enemy", position);
+        zombie.AddComponent<BoxCollider>();
+        zombie.AddComponent<UnityEngine.AI.NavMeshAgent>();
+        zombie.AddComponent<Animator>();
+        zombie.AddComponent<AudioSource>();
+        var enemigo = zombie.AddComponent<Enemigo>();
+        enemigo.jugadorTransform = player;
+        enemigo.attackSphere = Obj("AtaqueZombie", "Ataquezombie", position, zombie.transform);
+        enemigo.attackSphere.AddComponent<SphereCollider>();
+        enemigo.attackSphere.SetActive(false);
+        enemigo.moneyPrefab = CoinPrefab();
+        enemigo.granadaPrefab = Prefab<SphereCollider>("GranadaItem", "GranadaItem");
+        enemigo.puntoInstanciacion = zombie.transform;
+        enemigo.expPorKill = 50;
+        var health = zombie.AddComponent<ZombieHealth>();
+        health.enemigo = enemigo;
+        health.showDamage = Numbers(zombie.transform);
+        return enemigo;
+    }
+
+    public static int Count(string tag) => GameObject.FindGameObjectsWithTag(tag).Length;
 }
