@@ -35,12 +35,7 @@ static class Program
         return component;
     }
 
-    static GameObject Prefab(string name, string tag, params System.Type[] parts)
-    {
-        GameObject go = Obj(name, tag);
-        foreach (System.Type part in parts) typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(part).Invoke(go, null);
-        return Engine.MakePrefab(go);
-    }
+    static GameObject Prefab(string name, string tag = "Untagged") => Engine.MakePrefab(Obj(name, tag));
 
     static void BuildLevel()
     {
@@ -78,9 +73,13 @@ static class Program
 
         GameObject gun = Obj("Pistola", parent: player.transform);
         var shoot = gun.AddComponent<Shoot>();
-        shoot.bullet = Prefab("Bala", "bulletPlayer", typeof(Bullet), typeof(BoxCollider), typeof(Rigidbody), typeof(MeshRenderer));
+        shoot.bullet = Prefab("Bala", "bulletPlayer");
+        shoot.bullet.AddComponent<Bullet>();
+        shoot.bullet.AddComponent<BoxCollider>();
+        shoot.bullet.AddComponent<Rigidbody>();
+        shoot.bullet.AddComponent<MeshRenderer>();
         shoot.spawnPoint = Obj("Cañon", position: new Vector3(0f, 0f, 1f), parent: gun.transform).transform;
-        shoot.shootingEffectPrefab = Prefab("Fogonazo", "Untagged");
+        shoot.shootingEffectPrefab = Prefab("Fogonazo");
         shoot.lineObject = Obj("Linea", parent: gun.transform);
         shoot.lineObject.AddComponent<MeshRenderer>();
         shoot.image1 = Bar(hud).gameObject;
@@ -104,8 +103,14 @@ static class Program
         enemigo.attackSphere = Obj("AttackSphere", "Ataquezombie", zombie.transform.position, zombie.transform);
         enemigo.attackSphere.AddComponent<SphereCollider>();
         enemigo.attackSphere.SetActive(false);
-        enemigo.moneyPrefab = Prefab("Moneda", "Money", typeof(MoneyAttraction), typeof(SphereCollider), typeof(Rigidbody), typeof(MeshRenderer));
-        enemigo.granadaPrefab = Prefab("Granada", "GranadaItem", typeof(SphereCollider), typeof(Rigidbody));
+        enemigo.moneyPrefab = Prefab("Moneda", "Money");
+        enemigo.moneyPrefab.AddComponent<MoneyAttraction>();
+        enemigo.moneyPrefab.AddComponent<SphereCollider>();
+        enemigo.moneyPrefab.AddComponent<Rigidbody>();
+        enemigo.moneyPrefab.AddComponent<MeshRenderer>();
+        enemigo.granadaPrefab = Prefab("Granada", "GranadaItem");
+        enemigo.granadaPrefab.AddComponent<SphereCollider>();
+        enemigo.granadaPrefab.AddComponent<Rigidbody>();
         enemigo.puntoInstanciacion = zombie.transform;
         enemigo.expPorKill = 60;
         zombie.AddComponent<ZombieHealth>().enemigo = enemigo;
@@ -121,15 +126,17 @@ static class Program
             Engine.Run(1f / 60f);
             Collider[] colliders = Resources.FindObjectsOfTypeAll<Collider>()
                 .Where(c => c.gameObject.scene.IsValid() && c.gameObject.activeInHierarchy && c.enabled).ToArray();
-            foreach (Collider a in colliders)
-                foreach (Collider b in colliders)
-                    if (a.GetHashCode() < b.GetHashCode() && a.gameObject != b.gameObject && !a.transform.IsChildOfTransform(b.transform)
-                        && Vector3.Distance(a.transform.position, b.transform.position) < 1f && touched.Add((a, b)))
-                        Engine.Touch(a, b);
+            // An object's own parts (the zombie and its attack sphere) never touch each other.
+            for (int i = 0; i < colliders.Length; i++)
+                for (int j = i + 1; j < colliders.Length; j++)
+                {
+                    Transform a = colliders[i].transform, b = colliders[j].transform;
+                    if (a != b && a.parent != b && b.parent != a && Vector3.Distance(a.position, b.position) < 1f
+                        && touched.Add((colliders[i], colliders[j])))
+                        Engine.Touch(colliders[i], colliders[j]);
+                }
         }
     }
-
-    static bool IsChildOfTransform(this Transform a, Transform b) => a.parent == b || b.parent == a;
 
     static void Main()
     {

@@ -57,8 +57,8 @@ namespace UnityEngine
     public static class Physics
     {
         public static Collider[] OverlapSphere(Vector3 position, float radius) =>
-            Engine.SceneObjects().Where(g => g.activeInHierarchy && Vector3.Distance(g.transform.position, position) <= radius)
-                .SelectMany(g => g.components).OfType<Collider>().Where(c => c.enabled).ToArray();
+            Engine.ActiveComponents<Collider>()
+                .Where(c => c.enabled && Vector3.Distance(c.transform.position, position) <= radius).ToArray();
     }
 
     public class Renderer : Component

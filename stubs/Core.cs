@@ -38,7 +38,7 @@ namespace UnityEngine
         }
 
         public static T FindObjectOfType<T>() where T : Object =>
-            Engine.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
+            Engine.ActiveComponents<T>().FirstOrDefault();
     }
 
     public class GameObject : Object
