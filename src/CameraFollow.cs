@@ -53,8 +53,8 @@ public class CameraFollow : MonoBehaviour
         if (posicionJugadorEnPantalla.x < 0.1f || posicionJugadorEnPantalla.x > 0.9f ||
             posicionJugadorEnPantalla.y < 0.1f || posicionJugadorEnPantalla.y > 0.9f)
         {
-            // Obtiene la posición en coordenadas de pantalla del centro de la cámara
-            Vector3 centroCamara = Camera.main.ViewportToWorldPoint(new Vector3(0.5f, 0.5f, 0f));
+            // Obtiene el punto del centro de la vista a la profundidad del jugador
+            Vector3 centroCamara = Camera.main.ViewportToWorldPoint(new Vector3(0.5f, 0.5f, posicionJugadorEnPantalla.z));
 
             // Calcula la nueva posición del jugador
             Vector3 nuevaPosicionJugador = new Vector3(

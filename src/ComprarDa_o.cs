@@ -62,9 +62,8 @@ public class ComprarDaño : MonoBehaviour
     {
 
 
-        // The cap is 80 points. The check only requires at least one point, so a cost above 1 can
-        // drive PuntosDeVentaja negative.
-        if (puntosInvertidos < 80 && playerLevels.PuntosDeVentaja > 0)
+        // The cap is 80 points, and the points held must cover the cost.
+        if (puntosInvertidos < 80 && playerLevels.PuntosDeVentaja >= costoPuntoDeVentaja)
         {
 
             // Restar los puntos de ventaja necesarios

@@ -44,7 +44,7 @@ public class ComprarVelocidad : MonoBehaviour
     public void Comprar()
     {
         // playerLevels is not checked in Start; this line throws if it is unassigned.
-        if (puntosInvertidos < 30 && playerLevels.PuntosDeVentaja > 0)
+        if (puntosInvertidos < 30 && playerLevels.PuntosDeVentaja >= costoPuntoDeVentaja)
         {
             // Restar los puntos de ventaja necesarios
             playerLevels.PuntosDeVentaja -= costoPuntoDeVentaja;

@@ -41,8 +41,8 @@ public class ComprarVida : MonoBehaviour
     {
 
 
-        // There is no else branch, so a click at the cap or with no points does nothing.
-        if (puntosInvertidos < 50 && playerLevels.PuntosDeVentaja > 0)
+        // There is no else branch, so a click at the cap or with fewer points than the cost does nothing.
+        if (puntosInvertidos < 50 && playerLevels.PuntosDeVentaja >= costoPuntoDeVentaja)
         {
             // Incrementar el sumador de vida en 1
             ventajas.sumadorDeVida++;

@@ -107,9 +107,9 @@ public class Enemigo : MonoBehaviour
                 navMeshAgent.SetDestination(jugadorTransform.position);
                 estaPersiguiendo = true;
 
-                // An attack only starts while the agent is actually moving, so a zombie that
-                // stands still right next to the player does not attack.
-                if (navMeshAgent.velocity.sqrMagnitude > 0.1f  && !estaAtacando)
+                // A zombie at attack range also enters here when it stands still next to the player,
+                // so it attacks; Atacar then resets the walking flags.
+                if ((navMeshAgent.velocity.sqrMagnitude > 0.1f || distancia < distanciaParaAtacar) && !estaAtacando)
                 {
                     // Cambiar las variables bool del animator si el enemigo está en movimiento
                     animador.SetBool("IsWalking", true);

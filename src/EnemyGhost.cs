@@ -35,6 +35,8 @@ public class EnemyGhost : MonoBehaviour
 
     public PlayerLevels jugadorLevels; // Inserta el objeto Player en el inspector
 
+    private Coroutine atacarCoroutine;
+
 
     void Start()
     {
@@ -97,7 +99,7 @@ public class EnemyGhost : MonoBehaviour
                 // 6 is a fixed firing range, separate from the chase radius.
                 if (distancia < 6 && !estaAtacando)
                 {
-                    StartCoroutine(Atacar());
+                    atacarCoroutine = StartCoroutine(Atacar());
                 }
             }
             // Si el enemigo no está dentro del radio de persecución, dejo de empujarlo
@@ -149,11 +151,14 @@ public class EnemyGhost : MonoBehaviour
 
     public void Morir()
     {
-        // Unlike Enemigo, the attack coroutine is not stopped here, so a shot already pending can
-        // still fire after death.
         if (!estaMuerto)
         {
             estaMuerto = true;
+            // Detener la corutina Atacar() para que no dispare ni se mueva después de morir
+            if (atacarCoroutine != null)
+            {
+                StopCoroutine(atacarCoroutine);
+            }
             navMeshAgent.speed = 0;
             animador.SetTrigger("Die");
 

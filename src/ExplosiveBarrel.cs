@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -61,11 +62,11 @@ public class ExplosiveBarrel : MonoBehaviour
 
         // Buscar enemigos en el radio de explosión
         Collider[] hitColliders = Physics.OverlapSphere(transform.position, explosionRadius);
-        // OverlapSphere returns every collider, so an enemy with several colliders tagged Enemy
-        // takes the damage once per collider.
+        // OverlapSphere returns every collider, so each enemy object is damaged only once.
+        HashSet<GameObject> enemigosDañados = new HashSet<GameObject>();
         foreach (var hitCollider in hitColliders)
         {
-            if (hitCollider.CompareTag("Enemy"))
+            if (hitCollider.CompareTag("Enemy") && enemigosDañados.Add(hitCollider.gameObject))
             {
                 // Verifica si el enemigo es un fantasma
                 GhostHealth ghost = hitCollider.GetComponent<GhostHealth>();

@@ -39,9 +39,9 @@ public class OpenDoor : MonoBehaviour
             GameObject tempAudioSource = new GameObject("TempAudio");
             AudioSource audioSource = tempAudioSource.AddComponent<AudioSource>();
             audioSource.clip = openDoorSound;
-            // Both factors are clamped to 0..1, so a multiplier above 1 acts as 1 and cannot make
-            // the sound louder than full volume.
-            audioSource.volume = Mathf.Clamp01(volumeMultiplier) * Mathf.Clamp01(AudioListener.volume);
+            // The engine applies AudioListener.volume itself; a multiplier above 1 acts as 1 and
+            // cannot make the sound louder than full volume.
+            audioSource.volume = Mathf.Clamp01(volumeMultiplier);
             audioSource.Play();
 
             // Set before Destroy so the door never triggers again, even though the list stays all

@@ -54,7 +54,10 @@ public class PlayerController : MonoBehaviour
         }
 
         // Asigna el Particle System de los pasos
-        pasosParticleSystem = GameObject.Find("pasos")?.GetComponent<ParticleSystem>();
+        if (!pasosParticleSystem)
+        {
+            pasosParticleSystem = GameObject.Find("pasos")?.GetComponent<ParticleSystem>();
+        }
         if (pasosParticleSystem == null)
         {
             Debug.LogError("No se pudo encontrar o asignar el Particle System 'pasos'. Asegúrate de que existe y tiene el nombre correcto en tu escena.");

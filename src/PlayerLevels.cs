@@ -44,7 +44,7 @@ public class PlayerLevels : MonoBehaviour
     {
         ExperienciaTotal += experienciaTotal; // Sumamos la experiencia total que se ganará
         // Each gain starts its own animation; overlapping coroutines each interpolate from their
-        // own starting value toward the total at their start.
+        // own starting value toward the current total, which a level-up may have lowered.
         StartCoroutine(AumentarExperienciaGradual(experienciaTotal)); // Iniciamos la animación gradual de la ganancia de experiencia
     }
 
@@ -52,7 +52,6 @@ public class PlayerLevels : MonoBehaviour
     IEnumerator AumentarExperienciaGradual(int experienciaGanada)
     {
         int experienciaInicial = ExperienciaActual;
-        int experienciaFinal = ExperienciaTotal;
         float tiempoTranscurrido = 0f;
 
         // If the duration is 0 or less the loop is skipped and experience jumps straight to the
@@ -64,12 +63,12 @@ public class PlayerLevels : MonoBehaviour
             float curva = animCurve.Evaluate(porcentaje);
 
             // The cast truncates, so the bar may lag one point behind until the final assignment.
-            ExperienciaActual = (int)Mathf.Lerp(experienciaInicial, experienciaFinal, curva);
+            ExperienciaActual = (int)Mathf.Lerp(experienciaInicial, ExperienciaTotal, curva);
             ActualizarUI();
             yield return null;
         }
 
-        ExperienciaActual = experienciaFinal; // Aseguramos que ExperienciaActual sea el valor final
+        ExperienciaActual = ExperienciaTotal; // Aseguramos que ExperienciaActual sea el valor final
         ActualizarUI();
         ComprobarSubidaDeNivel(); // Verificamos si se puede subir de nivel con la experiencia actual
     }

@@ -23,6 +23,9 @@ public class PlayerMovement : MonoBehaviour
     {
         characterController = GetComponent<CharacterController>();
         animator = GetComponent<Animator>();
+        // Solo si no se asignó un joystick en el inspector
+        if (joystick == null)
+            joystick = GetComponent<Joystick>();
     }
 
     void Update()

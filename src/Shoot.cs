@@ -38,6 +38,7 @@ public class Shoot : MonoBehaviour
     private void OnEnable()
     {
         // Iniciar la corutina para activar el disparo después del delay
+        puedeDisparar = false;
         StartCoroutine(ActivarDisparo());
     }
 

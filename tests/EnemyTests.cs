@@ -19,14 +19,16 @@ public class EnemyTests
     public void ZombieChasesAttacksAndDiesOnceGivingXpAndCoins()
     {
         PlayerController player = null;
-        Enemigo zombie = null, idle = null;
+        Enemigo zombie = null, idle = null, still = null;
         Load(() =>
         {
             player = Player();
             zombie = Zombie(player.transform, new Vector3(0f, 0f, 6f));
             idle = Zombie(player.transform, new Vector3(0f, 0f, -15f));
+            still = Zombie(player.transform, Vector3.zero);
         });
         Engine.Run(0.5f);
+        Assert.True(still.GetComponent<Animator>().GetBool("Ataque"));
         Assert.InRange(zombie.transform.position.z, 4.3f, 4.7f);
         for (int i = 0; i < 300 && !zombie.attackSphere.activeSelf; i++) Engine.Run(1f / 60f);
         Assert.True(zombie.attackSphere.activeSelf);

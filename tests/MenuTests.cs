@@ -124,7 +124,9 @@ public class MenuTests
 
         player.position = new Vector3(40f, 0f, 3f);
         Engine.Run(1f / 60f);
-        Assert.Equal(follow.transform.position.x, player.position.x, 3);
-        Assert.Equal(follow.transform.position.z, player.position.z, 3);
+        Vector3 enVista = Camera.main.WorldToViewportPoint(player.position);
+        Assert.Equal(0.5f, enVista.x, 3);
+        Assert.InRange(enVista.y, 0.45f, 0.6f);
+        Assert.Equal(0f, player.position.y);
     }
 }

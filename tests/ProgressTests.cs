@@ -51,6 +51,13 @@ public class ProgressTests
         Assert.Equal(45f / 110f, levels.barraExperiencia.fillAmount, 4);
         Assert.Equal("3", levels.nivelTexto.text);
         Assert.Equal("2", levels.puntosDeVentajaTexto.text);
+
+        levels.GanarExperienciaTotal(100);
+        Engine.Run(0.5f);
+        levels.GanarExperienciaTotal(10);
+        Engine.Run(1.5f);
+        Assert.Equal(4, levels.NivelDelJugador);
+        Assert.Equal(45, levels.ExperienciaActual);
     }
 
     [Fact]
