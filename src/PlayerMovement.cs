@@ -25,7 +25,9 @@ public class PlayerMovement : MonoBehaviour
         animator = GetComponent<Animator>();
         // Solo si no se asignó un joystick en el inspector
         if (joystick == null)
+        {
             joystick = GetComponent<Joystick>();
+        }
     }
 
     void Update()

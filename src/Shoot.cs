@@ -37,8 +37,8 @@ public class Shoot : MonoBehaviour
     // Método que se llama cuando el script se activa
     private void OnEnable()
     {
-        // Iniciar la corutina para activar el disparo después del delay
         puedeDisparar = false;
+        // Iniciar la corutina para activar el disparo después del delay
         StartCoroutine(ActivarDisparo());
     }
 
