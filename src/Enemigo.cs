@@ -246,10 +246,10 @@ IEnumerator DestruirDespuesAnimacion()
         //Activación del prefab de granada
 
         // Genera un número aleatorio entre 0 y 9
-        int getalAleatorio = Random.Range(0, 10);
+        int numeroAleatorio = Random.Range(0, 10);
 
         // Comprueba si el número generado es 0
-        if (getalAleatorio == 0)
+        if (numeroAleatorio == 0)
         {
              GameObject granadaObject = Instantiate(granadaPrefab, puntoInstanciacion.position, Quaternion.identity);
 
