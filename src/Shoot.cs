@@ -132,8 +132,8 @@ public class Shoot : MonoBehaviour
             for (int i = 0; i < numBalas; i++)
             {
                 // Ajustar la dirección de la bala para producir dispersión
-                float randomRotationY = ((float)i / (numBalas - 1) - 0.5f) * 2f * variacionRotacion;
-                Quaternion bulletRotation = Quaternion.Euler(spawnPoint.rotation.eulerAngles + new Vector3(0, randomRotationY, 0));
+                float spreadRotationY = ((float)i / (numBalas - 1) - 0.5f) * 2f * variacionRotacion;
+                Quaternion bulletRotation = Quaternion.Euler(spawnPoint.rotation.eulerAngles + new Vector3(0, spreadRotationY, 0));
 
                 // Crear la bala en el punto de disparo con la rotación calculada
                 GameObject bulletObject = Instantiate(bullet, spawnPoint.position, bulletRotation);
